@@ -13,7 +13,6 @@ fi
 mariadbd --datadir="$run/db" --user=root --bind-address=127.0.0.1 --port=3317 --socket="$run/mysqld.sock" \
   --pid-file="$run/mysqld.pid" --skip-name-resolve >"$run/mysqld.log" 2>&1 &
 for i in $(seq 60); do mariadb-admin --socket="$run/mysqld.sock" ping >/dev/null 2>&1 && break; sleep 1; done
-mariadb --socket="$run/mysqld.sock" -e "CREATE USER IF NOT EXISTS root@'127.0.0.1'; GRANT ALL ON *.* TO root@'127.0.0.1'"
 mariadb --socket="$run/mysqld.sock" <"$root/src/App_Data/EmailSchedule.sql"
 
 cat >"$run/nginx.conf" <<CONF
