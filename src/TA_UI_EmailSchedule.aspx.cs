@@ -1325,7 +1325,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
         lblEmpId = (Label)gvr.FindControl("lbl_EmpId");
         if ((lblEmpId != null) && (lblEmpId.Text != ""))
         {
-            if (Convert.ToString(ViewState["Employees"]) != null)
+            if (ViewState["Employees"] != null)
             {
                 ds = (DataSet)ViewState["Employees"];
                 if ((ds.Tables.Count > 0) && (ds.Tables[0].Rows.Count > 0))
@@ -1356,7 +1356,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
     /// </summary>
     public void shiftDataBind()
     {
-        if (rbtnEmployee.Checked == true)
+        if (rbtnEmployee.Checked == true || (rbtnReportingTo.Checked == true && ViewState["Employees"] != null))
         {
             if (ViewState["Employees"] == null)
             {

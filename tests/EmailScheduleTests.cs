@@ -198,6 +198,28 @@ public class EmailScheduleTests
         Assert.Equal("rbtnReportingTo", b.Field("ToWhom"));
         Assert.Equal(ticked, b.Ticked());
         Assert.Equal("hr@example.com;payroll@example.com", b.Field("txtCCemailID"));
+
+        // A reporting-to schedule stored without its managers: a manager can still be ticked.
+        string bare = Unique("No managers");
+        Browser.Db("INSERT INTO EmailSchedule (ScheduleName, ReportId, Frequency, TimeToSend, ToWhom, TimeSendOption, IsReportingTo) VALUES (@p0, 37, 'Daily', '10:00', 1, 5, 1)", bare);
+        b.Get(Page + "?ScheduleId=" + Id(bare));
+        string box = Regex.Match(b.RowBoxes()[0], "name=\"([^\"]*)\"").Groups[1].Value;
+        b.Post(box, new Dictionary<string, string> { [box] = "on" });
+        Assert.Contains(box, b.Ticked());
+
+        // Managers over two pages: the second page shows the rest.
+        Browser.Db("INSERT INTO Employees VALUES " + string.Join(",", new[] { 2, 3, 4, 5, 6, 7, 9, 10, 11 }.Select(m => $"({100 + m}, 'S{m}', 'Staff', '', 'Inactive', 'Male', {m})")));
+        try
+        {
+            b.Get(Page);
+            b.Post("rbtnReportingTo", new Dictionary<string, string> { ["ToWhom"] = "rbtnReportingTo" });
+            b.Post("grv_EmpDetails", null, "Page$2");
+            Assert.Equal("E011", string.Join(" ", b.Texts("lbl_EmpId")));
+        }
+        finally
+        {
+            Browser.Db("DELETE FROM Employees WHERE Employee_Id > 100");
+        }
     }
 
     [Fact]
