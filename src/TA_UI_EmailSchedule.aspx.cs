@@ -56,7 +56,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
     protected override void Page_Load(object sender, EventArgs e)
     {
         base.Page_Load(sender, e);
-        source_Language = Convert.ToString(Session["Session_ActiveLanguage"]);
+        source_Language = Convert.ToString(Session["Session_ActiveLanguage"] ?? "Resources.English");
         rm = new ResourceManager(source_Language, System.Reflection.Assembly.Load("App_GlobalResources"));
         ci = System.Threading.Thread.CurrentThread.CurrentCulture;
         if (Session["Session_ActiveLanguage"] == null)
@@ -214,7 +214,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
 
                         rbtnOthers.Checked = true;
                     }
-                    if (Convert.ToString(Ds.Tables[0].Rows[0]["TimeSendOption"]) != null)
+                    if (Convert.ToString(Ds.Tables[0].Rows[0]["TimeSendOption"]) != "")
                     {
                         ddlTimeOption.SelectedValue = Convert.ToString(Ds.Tables[0].Rows[0]["TimeSendOption"]);
                     }
@@ -470,7 +470,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                 }
             }
         }
-        else if (txtCCemailID.Text != string.Empty)
+        if (txtCCemailID.Text != string.Empty)
         {
             val = txtCCemailID.Text;
             ccs = val.Split(splitter);
@@ -784,6 +784,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
             Hashtable hashTblREM = new Hashtable();
             foreach (string rcp in ccs)
             {
+                hashTblREM.Clear();
                 if (Request.QueryString["ScheduleId"] == null)
                 {
                     hashTblREM.Add("@ScheduleId", scheduleid);
