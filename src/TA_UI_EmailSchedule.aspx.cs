@@ -784,7 +784,6 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
             Hashtable hashTblREM = new Hashtable();
             foreach (string rcp in ccs)
             {
-                hashTblREM.Clear();
                 if (Request.QueryString["ScheduleId"] == null)
                 {
                     hashTblREM.Add("@ScheduleId", scheduleid);
@@ -815,6 +814,10 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                         objEmployee.GetReportingToEmailIds(hashTblREM);
                         hashTblREM.Clear();
                     }
+                }
+                else
+                {
+                    hashTblREM.Clear();
                 }
 
             }
