@@ -105,8 +105,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
 
                 //-----------------Will Display the Selected Schedule Name's Details----------//
 
-                DataSet Ds = new DataSet();
-                Ds = objEmailConfiguration.SelectEmailScheduleBasedOnId(Convert.ToInt32(Request.QueryString["ScheduleId"]));
+                DataSet Ds = objEmailConfiguration.SelectEmailScheduleBasedOnId(Convert.ToInt32(Request.QueryString["ScheduleId"]));
                 if (Ds.Tables[0].Rows.Count > 0)
                 {
                     Session["ScheduleId"] = Convert.ToString(Request.QueryString["ScheduleId"]);
@@ -302,7 +301,6 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                     }
                     string script1;
 
-                    script1 = string.Empty;
                     script1 = "<script language='javascript'>";
                     script1 += "SetFrequency(2);SetAuthentication();";
                     script1 += "</script>";
@@ -390,9 +388,8 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
     /// </summary>
     public void LoadReportName()
     {
-        DataSet ds = new DataSet();
         // Pass the user group which called for certain reports.
-        ds = objEmailConfiguration.SelectReportsForEmailSchedule(Convert.ToString(Session["UserGroupName"]));
+        DataSet ds = objEmailConfiguration.SelectReportsForEmailSchedule(Convert.ToString(Session["UserGroupName"]));
 
         if (ds.Tables[0].Rows.Count > 0)
         {
@@ -425,8 +422,6 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
     /// </summary>
     protected void btnSave_Click(object sender, EventArgs e)
     {
-        string strParentId = string.Empty;
-        string strReportType = string.Empty;
         string Frequency = "Daily";
         char[] splitter = { ';' };
         string value = string.Empty;
@@ -551,8 +546,6 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
 
         string reportName;
         reportName = "";
-        string EmployeeIds;
-        EmployeeIds = Convert.ToString(Session["EmployeeIds"]);
         if (Request.QueryString["ScheduleId"] == null)
         {
             if ((Convert.ToString(hdnReportType.Value) == "0") && (Convert.ToInt32(ddlReportName.SelectedValue) == 183))
@@ -906,8 +899,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
 
             showToAndCC();
 
-            DataTable dt = new DataTable();
-            dt = (DataTable)ViewState["ReportNames"];
+            DataTable dt = (DataTable)ViewState["ReportNames"];
             dt.DefaultView.RowFilter = "pageId='" + ddlReportName.SelectedValue + "'";
             if (Request.QueryString["ScheduleId"] != null)
             {
@@ -988,8 +980,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
     /// <param name="itemID"></param>
     public void BinddropdownItem(int itemID)
     {
-        DataSet ds = new DataSet();
-        ds = dropdownItem(itemID);
+        DataSet ds = dropdownItem(itemID);
 
         if (ds.Tables[0].Rows.Count > 0)
         {
@@ -1155,15 +1146,13 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
             grv_EmpDetails.DataBind();
             if (Page.IsPostBack)
             {
-                CheckBox chb = new CheckBox();
-                chb = (CheckBox)this.grv_EmpDetails.HeaderRow.Cells[0].FindControl("checkall");
+                CheckBox chb = (CheckBox)this.grv_EmpDetails.HeaderRow.Cells[0].FindControl("checkall");
                 chb.Checked = true;
                 GetEmployeeIdsInOtherPagesOfGrid(chb.Checked);
             }
             hashTblEmp.Clear();
             hashTblEmp.Add("@tag", "CCEmailId");
-            DataSet dsCC = new DataSet();
-            dsCC = objEmployee.GetReportingToEmailIds(hashTblEmp);
+            DataSet dsCC = objEmployee.GetReportingToEmailIds(hashTblEmp);
             string CCEmailIds = string.Empty;
             for (int i = 0; i < dsCC.Tables[0].Rows.Count; i++)
             {
@@ -1184,7 +1173,6 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
             hashTblEmp.Add("@tag", "S");
             hashTblEmp.Add("@ScheduleId", Request.QueryString["ScheduleId"]);
             hashTblEmp.Add("@IsFlag", 1);
-            ds = new DataSet();
             ds = objEmployee.GetReportingToEmailIds(hashTblEmp);
             if (ds.Tables[0].Rows.Count == 0)
             {
@@ -1196,15 +1184,13 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                 grv_EmpDetails.DataBind();
                 if (Page.IsPostBack)
                 {
-                    CheckBox chb = new CheckBox();
-                    chb = (CheckBox)this.grv_EmpDetails.HeaderRow.Cells[0].FindControl("checkall");
+                    CheckBox chb = (CheckBox)this.grv_EmpDetails.HeaderRow.Cells[0].FindControl("checkall");
                     chb.Checked = true;
                     GetEmployeeIdsInOtherPagesOfGrid(chb.Checked);
                 }
                 hashTblEmp.Clear();
                 hashTblEmp.Add("@tag", "CCEmailId");
-                DataSet dsFilter = new DataSet();
-                dsFilter = objEmployee.GetReportingToEmailIds(hashTblEmp);
+                DataSet dsFilter = objEmployee.GetReportingToEmailIds(hashTblEmp);
                 string CCEmailIds = string.Empty;
                 for (int i = 0; i < dsFilter.Tables[0].Rows.Count; i++)
                 {
@@ -1235,8 +1221,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                 hashTblEmp.Clear();
                 hashTblEmp.Add("@tag", "SCC");
                 hashTblEmp.Add("@ScheduleId", Request.QueryString["ScheduleId"]);
-                DataSet dsCC = new DataSet();
-                dsCC = objEmployee.GetReportingToEmailIds(hashTblEmp);
+                DataSet dsCC = objEmployee.GetReportingToEmailIds(hashTblEmp);
                 string CCEmailIds = string.Empty;
                 for (int i = 0; i < dsCC.Tables[0].Rows.Count; i++)
                 {
@@ -1258,7 +1243,6 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
     {
         string Script1;
 
-        Script1 = string.Empty;
         Script1 = "<script language='javascript'>";
         Script1 += "EnableDisableToAndCC();";
         Script1 += "</script>";
@@ -1287,7 +1271,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
         }
         if ((ds.Tables.Count > 0) && (ds.Tables[0].Rows.Count > 0))
         {
-            CheckBox cbEmpId = new CheckBox();
+            CheckBox cbEmpId;
             foreach (GridViewRow iTmpGvRow in this.grv_EmpDetails.Rows)
             {
                 string EmployeeIdLabel = ((Label)iTmpGvRow.FindControl("lbl_EmpId")).Text.ToString();
@@ -1311,8 +1295,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
 
     protected void grv_CheckAll_CheckedChanged(object sender, EventArgs e)
     {
-        CheckBox chb = new CheckBox();
-        chb = (CheckBox)this.grv_EmpDetails.HeaderRow.Cells[0].FindControl("checkall");
+        CheckBox chb = (CheckBox)this.grv_EmpDetails.HeaderRow.Cells[0].FindControl("checkall");
         GetEmployeeIdsInOtherPagesOfGrid(chb.Checked);
         showToAndCC();
     }
@@ -1325,8 +1308,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
     protected void grv_Check_CheckedChanged(object sender, EventArgs e)
     {
         GridViewRow gvr = (GridViewRow)((Control)sender).NamingContainer;
-        Label lblEmpId = new Label();
-        lblEmpId = (Label)gvr.FindControl("lbl_EmpId");
+        Label lblEmpId = (Label)gvr.FindControl("lbl_EmpId");
         if ((lblEmpId != null) && (lblEmpId.Text != ""))
         {
             if (ViewState["Employees"] != null)
@@ -1409,7 +1391,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
         ViewState["Employees"] = ds;
 
 
-        CheckBox chb = new CheckBox();
+        CheckBox chb;
 
         foreach (GridViewRow iTmpGvRow in this.grv_EmpDetails.Rows)
         {
