@@ -108,7 +108,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                 DataSet Ds = objEmailConfiguration.SelectEmailScheduleBasedOnId(Convert.ToInt32(Request.QueryString["ScheduleId"]));
                 if (Ds.Tables[0].Rows.Count > 0)
                 {
-                    Session["ScheduleId"] = Convert.ToString(Request.QueryString["ScheduleId"]);
+                    Session["ScheduleId"] = Request.QueryString["ScheduleId"];
 
                     if (Convert.ToString(Ds.Tables[0].Rows[0]["ScheduleName"]) != "")
                     {
@@ -409,7 +409,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
             }
             else
             {
-                list.Text = Convert.ToString(rm.GetString(list.Text));
+                list.Text = rm.GetString(list.Text);
             }
         }
     }
@@ -548,22 +548,22 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
         reportName = "";
         if (Request.QueryString["ScheduleId"] == null)
         {
-            if ((Convert.ToString(hdnReportType.Value) == "0") && (Convert.ToInt32(ddlReportName.SelectedValue) == 183))
+            if ((hdnReportType.Value == "0") && (Convert.ToInt32(ddlReportName.SelectedValue) == 183))
             {
                 reportName = "RawDataDetailed";
             }
             else
             {
-                reportName = Convert.ToString(ddlReportName.SelectedItem.Text);
+                reportName = ddlReportName.SelectedItem.Text;
             }
             if (rbtnReportingTo.Checked)
             {
                 reminderSendType1 = 5;
-                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, Convert.ToString(ddlDayToSend.SelectedItem.Text), Convert.ToString(ddlDayFrom.SelectedItem.Text), Convert.ToString(ddlDayTo.SelectedItem.Text), Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? Convert.ToString(txtTimeToSend.Text) : Convert.ToString(txtTimeToSendEmp.Text), Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, 0, "I", reportName, reminderSendType, reminderSendType1, 1);
+                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, 0, "I", reportName, reminderSendType, reminderSendType1, 1);
             }
             else
             {
-                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, Convert.ToString(ddlDayToSend.SelectedItem.Text), Convert.ToString(ddlDayFrom.SelectedItem.Text), Convert.ToString(ddlDayTo.SelectedItem.Text), Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? Convert.ToString(txtTimeToSend.Text) : Convert.ToString(txtTimeToSendEmp.Text), Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, 0, "I", reportName, reminderSendType, reminderSendType1, 0);
+                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, 0, "I", reportName, reminderSendType, reminderSendType1, 0);
             }
             if (scheduleid == 0)
             {
@@ -603,22 +603,22 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
         }
         else
         {
-            if ((Convert.ToString(hdnReportType.Value) == "0") && (Convert.ToInt32(ddlReportName.SelectedValue) == 183))
+            if ((hdnReportType.Value == "0") && (Convert.ToInt32(ddlReportName.SelectedValue) == 183))
             {
                 reportName = "RawDataDetailed";
             }
             else
             {
-                reportName = Convert.ToString(ddlReportName.SelectedItem.Text);
+                reportName = ddlReportName.SelectedItem.Text;
             }
             if (rbtnReportingTo.Checked)
             {
                 reminderSendType1 = 5;
-                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, Convert.ToString(ddlDayToSend.SelectedItem.Text), Convert.ToString(ddlDayFrom.SelectedItem.Text), Convert.ToString(ddlDayTo.SelectedItem.Text), Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? Convert.ToString(txtTimeToSend.Text) : Convert.ToString(txtTimeToSendEmp.Text), Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, Convert.ToInt32(Request.QueryString["ScheduleId"]), "U", reportName, reminderSendType, reminderSendType1, 1);
+                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, Convert.ToInt32(Request.QueryString["ScheduleId"]), "U", reportName, reminderSendType, reminderSendType1, 1);
             }
             else
             {
-                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, Convert.ToString(ddlDayToSend.SelectedItem.Text), Convert.ToString(ddlDayFrom.SelectedItem.Text), Convert.ToString(ddlDayTo.SelectedItem.Text), Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? Convert.ToString(txtTimeToSend.Text) : Convert.ToString(txtTimeToSendEmp.Text), Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, Convert.ToInt32(Request.QueryString["ScheduleId"]), "U", reportName, reminderSendType, reminderSendType1, 0);
+                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, Convert.ToInt32(Request.QueryString["ScheduleId"]), "U", reportName, reminderSendType, reminderSendType1, 0);
             }
             if (scheduleid == 0)
             {
@@ -872,7 +872,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
         {
             if (Convert.ToString(ViewState["Report"]) != string.Empty)
             {
-                if (Convert.ToString(ViewState["Report"]) == Convert.ToString(ddlReportName.SelectedValue))
+                if (Convert.ToString(ViewState["Report"]) == ddlReportName.SelectedValue)
                 {
                     Session["hdnReportFilters"] = Session["hdnReportFilters"];
                     Session["EMailParentId"] = Session["EMailParentId"];
@@ -1274,7 +1274,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
             CheckBox cbEmpId;
             foreach (GridViewRow iTmpGvRow in this.grv_EmpDetails.Rows)
             {
-                string EmployeeIdLabel = ((Label)iTmpGvRow.FindControl("lbl_EmpId")).Text.ToString();
+                string EmployeeIdLabel = ((Label)iTmpGvRow.FindControl("lbl_EmpId")).Text;
                 DataRow[] dr = ds.Tables[0].Select("Employee_Code_Id='" + EmployeeIdLabel + "'");
                 if (dr.Length > 0)
                 {
