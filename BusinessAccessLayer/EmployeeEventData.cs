@@ -5,7 +5,7 @@ namespace BusinessAccessLayer
 {
     public class EmployeeEventData
     {
-        // Columns of both employee lists; the page reads emailScheduler_flag as the 7th (index 6).
+        // Columns of both employee lists, before their emailScheduler_flag.
         private const string EmployeeColumns = "e.Employee_Id, e.Employee_Code_Id, e.Employee_Name, e.EmailId, e.Employee_Status, e.Gender, ";
 
         /// <summary>

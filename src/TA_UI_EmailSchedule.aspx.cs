@@ -1279,7 +1279,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                 if (dr.Length > 0)
                 {
                     cbEmpId = (CheckBox)iTmpGvRow.Cells[0].FindControl("deletethis");
-                    if (Convert.ToString(dr[0][6]) == "1")
+                    if (Convert.ToString(dr[0]["emailScheduler_flag"]) == "1")
                     {
                         cbEmpId.Checked = true;
                     }
@@ -1322,7 +1322,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                         CheckBox cbEmpId = (CheckBox)gvr.FindControl("deletethis");
                         if (cbEmpId != null)
                         {
-                            dr[0][6] = cbEmpId.Checked;
+                            dr[0]["emailScheduler_flag"] = cbEmpId.Checked;
                         }
                     }
                     ds.AcceptChanges();
