@@ -428,7 +428,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
         string[] tos;
         string val;
         string[] ccs;
-        int reminderSendType, reminderSendType1;
+        int toWhom, timeSendOption;
         #region Time to send option
 
         if (txtScheduleName.Text.Trim() == "")
@@ -478,11 +478,11 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                 }
             }
         }
-        reminderSendType = 0;
-        reminderSendType1 = 0;
+        toWhom = 0;
+        timeSendOption = 0;
         if (rbtnEmployee.Checked == true || rbtnReportingTo.Checked == true)
         {
-            reminderSendType = 1;
+            toWhom = 1;
             if (ViewState["Employees"] != null)
             {
                
@@ -514,7 +514,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                 }
             }
         }
-        reminderSendType1 = Convert.ToInt16(ddlTimeOption.SelectedItem.Value);
+        timeSendOption = Convert.ToInt16(ddlTimeOption.SelectedItem.Value);
         #endregion
 
         if (rbMonthly.Checked == true)
@@ -558,12 +558,12 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
             }
             if (rbtnReportingTo.Checked)
             {
-                reminderSendType1 = 5;
-                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, 0, "I", reportName, reminderSendType, reminderSendType1, 1);
+                timeSendOption = 5;
+                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, 0, "I", reportName, toWhom, timeSendOption, 1);
             }
             else
             {
-                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, 0, "I", reportName, reminderSendType, reminderSendType1, 0);
+                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, 0, "I", reportName, toWhom, timeSendOption, 0);
             }
             if (scheduleid == 0)
             {
@@ -613,12 +613,12 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
             }
             if (rbtnReportingTo.Checked)
             {
-                reminderSendType1 = 5;
-                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, Convert.ToInt32(Request.QueryString["ScheduleId"]), "U", reportName, reminderSendType, reminderSendType1, 1);
+                timeSendOption = 5;
+                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, Convert.ToInt32(Request.QueryString["ScheduleId"]), "U", reportName, toWhom, timeSendOption, 1);
             }
             else
             {
-                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, Convert.ToInt32(Request.QueryString["ScheduleId"]), "U", reportName, reminderSendType, reminderSendType1, 0);
+                scheduleid = objEmailConfiguration.InsertUpdateEmailScheduleDetails(txtScheduleName.Text, Convert.ToInt32(ddlReportName.SelectedValue), Frequency, ddlDayToSend.SelectedItem.Text, ddlDayFrom.SelectedItem.Text, ddlDayTo.SelectedItem.Text, Convert.ToInt32(ddlDateToSend.SelectedValue), Convert.ToInt32(ddlDateFrom.SelectedValue), Convert.ToInt32(ddlDateTo.SelectedValue), rbtnOthers.Checked == true ? txtTimeToSend.Text : txtTimeToSendEmp.Text, Convert.ToInt32(Session["EmpAutoId"]), EmailAttachmentValue, loginRequired, ddlFileType.SelectedValue, 1, Convert.ToInt32(Request.QueryString["ScheduleId"]), "U", reportName, toWhom, timeSendOption, 0);
             }
             if (scheduleid == 0)
             {
@@ -1190,17 +1190,17 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
                 }
                 hashTblEmp.Clear();
                 hashTblEmp.Add("@tag", "CCEmailId");
-                DataSet dsFilter = objEmployee.GetReportingToEmailIds(hashTblEmp);
+                DataSet dsCC = objEmployee.GetReportingToEmailIds(hashTblEmp);
                 string CCEmailIds = string.Empty;
-                for (int i = 0; i < dsFilter.Tables[0].Rows.Count; i++)
+                for (int i = 0; i < dsCC.Tables[0].Rows.Count; i++)
                 {
                     if (i == 0)
                     {
-                        CCEmailIds += Convert.ToString(dsFilter.Tables[0].Rows[i]["CCEmailID"]);
+                        CCEmailIds += Convert.ToString(dsCC.Tables[0].Rows[i]["CCEmailID"]);
                     }
                     else
                     {
-                        CCEmailIds += ";" + Convert.ToString(dsFilter.Tables[0].Rows[i]["CCEmailID"]);
+                        CCEmailIds += ";" + Convert.ToString(dsCC.Tables[0].Rows[i]["CCEmailID"]);
                     }
                 }
                 txtCCemailID.Text = CCEmailIds;
@@ -1338,7 +1338,7 @@ public partial class Master_TA_UI_EmailSchedule : Base.BasePage
     #region shiftDataBind
 
     /// <summary>
-    /// This method will retrieve employee details and met ad data to gridview
+    /// This method will retrieve employee details and bind them to the gridview
     /// </summary>
     public void shiftDataBind()
     {
