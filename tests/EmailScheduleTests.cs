@@ -30,7 +30,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job1_NewSchedulePageShowsCaptionsTheGroupsReportsAndYesterday()
+    public void NewSchedulePageShowsCaptionsTheGroupsReportsAndYesterday()
     {
         Browser.Db("INSERT IGNORE INTO EmailReports VALUES (999, 'Report_Absent', 'stubs/ReportFilters.htm'); INSERT IGNORE INTO EmailReportUserGroups VALUES (999, 'Employee')");
         var b = new Browser();
@@ -45,7 +45,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job2_SystemScheduleOpensFilledWithNameAndReportLocked()
+    public void SystemScheduleOpensFilledWithNameAndReportLocked()
     {
         var b = new Browser();
         b.Get(Page + "?ScheduleId=1");
@@ -60,7 +60,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job3_SaveToTypedAddressesThenReopenFromTheList()
+    public void SaveToTypedAddressesThenReopenFromTheList()
     {
         var b = new Browser();
         string name = Unique("Weekly");
@@ -77,7 +77,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job4_UpdateReplacesTheAddresses()
+    public void UpdateReplacesTheAddresses()
     {
         var b = new Browser();
         string name = Unique("Monthly");
@@ -123,7 +123,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job5_SendToChosenEmployees()
+    public void SendToChosenEmployees()
     {
         var b = new Browser();
         string name = Unique("Employees");
@@ -160,7 +160,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job5_CheckAllTicksEveryEmployeeWithAnAddress()
+    public void CheckAllTicksEveryEmployeeWithAnAddress()
     {
         var b = new Browser();
         string name = Unique("All employees");
@@ -177,7 +177,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job6_SendToReportingToManagers()
+    public void SendToReportingToManagers()
     {
         var b = new Browser();
         string name = Unique("Managers");
@@ -223,7 +223,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job7_ChooseFiltersOpensTheReportOrAsksForOne()
+    public void ChooseFiltersOpensTheReportOrAsksForOne()
     {
         var b = new Browser();
         b.Get(Page);
@@ -237,7 +237,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job8_BackGoesToTheListOfSchedules()
+    public void BackGoesToTheListOfSchedules()
     {
         var b = new Browser();
         b.Get(Page);
@@ -248,7 +248,7 @@ public class EmailScheduleTests
     }
 
     [Fact]
-    public void Job9_EveryFunctionThePageScriptsCallIsDefined()
+    public void EveryFunctionThePageScriptsCallIsDefined()
     {
         var b = new Browser();
         var called = new HashSet<string>();
